@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+public class LaserHouseA : MonoBehaviour
+{
+	public LaserHouseB laserB;
+	public GameObject laser;
+	private bool destroied;
+
+	public void DestroyLaser()
+	{
+		if (!destroied)
+		{
+			destroied = true;
+			UnityEngine.Object.Destroy(laser);
+		}
+	}
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class Button : MonoBehaviour
+{
+	public string functionName;
+	public string objName;
+	public Texture normal;
+	public Texture hover;
+	public Rect rect;
+	private Rect newRect;
+	public bool enable = true;
+	public bool draw = true;
+
+	private void Awake()
+	{
+		newRect = new Rect((float)Screen.width / rect.x, (float)Screen.height / rect.y, (float)Screen.width / rect.width, (float)Screen.height / rect.height);
+		if (draw)
+		{
+			base.guiTexture.pixelInset = newRect;
+		}
+		base.StartCoroutine(HoverCheck());
+	}
+
+	private IEnumerator HoverCheck()
+	{
+		if (draw)
+		{
+			base.guiTexture.texture = normal;
+		}
+		while (!newRect.Contains(Input.mousePosition))
+		{
+			yield return 0;
+			newRect = new Rect((float)Screen.width / rect.x, (float)Screen.height / rect.y, (float)Screen.width / rect.width, (float)Screen.height / rect.height);
+			if (draw)
+			{
+				base.guiTexture.pixelInset = newRect;
+			}
+		}
+		base.StartCoroutine(Hover());
+	}
+
+	private IEnumerator Hover()
+	{
+		if (draw)
+		{
+			base.guiTexture.texture = hover;
+		}
+		while (newRect.Contains(Input.mousePosition))
+		{
+			if (Input.GetMouseButtonDown(0) && enable)
+			{
+				GameObject.Find(objName).SendMessage(functionName);
+			}
+			yield return 0;
+		}
+		base.StartCoroutine(HoverCheck());
+	}
+}
