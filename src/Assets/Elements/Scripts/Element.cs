@@ -1,0 +1,6 @@
+public enum Element
+{
+	None,
+	Fire,
+	Ice
+}

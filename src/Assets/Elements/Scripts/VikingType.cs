@@ -1,0 +1,10 @@
+public enum VikingType
+{
+	Melee,
+	Bow,
+	Mage,
+	Bomb,
+	Teleporter,
+	Shield,
+	Pixlator
+}
