@@ -113,7 +113,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
 			Rect r = Place(position);
-			drawn.Add("button " + r);
+			drawn.Add(string.Format("button {0} at {1:0} {2:0}", r, r.x + r.width / 2, Screen.height - r.y - r.height / 2));
 			Vector3 mouse = Input.mousePosition;
 			return Input.GetMouseButtonDown(0) && r.Contains(new Vector2(mouse.x, Screen.height - mouse.y));
 		}

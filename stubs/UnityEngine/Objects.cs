@@ -58,7 +58,7 @@ namespace UnityEngine
 	{
 		internal List<Component> components = new List<Component>();
 		internal bool isAsset, kept;
-		bool active = true;
+		internal bool active = true;
 		public string tag = "Untagged";
 		public int layer;
 

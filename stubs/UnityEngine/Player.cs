@@ -75,7 +75,7 @@ namespace UnityEngine
 		{
 			if (e is TargetInvocationException && e.InnerException != null)
 				e = e.InnerException;
-			string at = (e.StackTrace ?? "").Split('\n')[0].Trim();
+			string at = (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => !l.StartsWith("at System.")) ?? "";
 			Log(e.GetType().Name + ": " + e.Message + "\n  " + at);
 		}
 
@@ -139,8 +139,7 @@ namespace UnityEngine
 
 		static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject go = new GameObject(source.name, true) { tag = source.tag, layer = source.layer };
-			go.SetActive(source.activeSelf);
+			GameObject go = new GameObject(source.name, true) { tag = source.tag, layer = source.layer, active = source.activeSelf };
 			map[source] = go;
 			foreach (Component c in source.components)
 			{
@@ -295,53 +294,55 @@ namespace UnityEngine
 			string line;
 			while (!quit && (line = input.ReadLine()) != null)
 			{
-				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				Action command;
 				try
 				{
-					Command(words);
+					command = Command(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 				}
 				catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
 				{
 					Log("bad command: " + line);
+					continue;
 				}
+				command();
 			}
 		}
 
-		static void Command(string[] words)
+		static Action Command(string[] words)
 		{
 			if (words.Length == 0)
-				return;
-			KeyCode key = KeyCode.None;
-			int frames = 1;
+				return () => { };
 			switch (words[0])
 			{
 				case "show":
-					Show();
-					return;
+					return Show;
 				case "click":
 					mouse = Point(words);
-					Step(mouse, false, key);
-					Step(mouse, true, key);
-					button = false;
-					break;
+					return () =>
+					{
+						Step(mouse, false, KeyCode.None);
+						if (!quit)
+							Step(mouse, true, KeyCode.None);
+						if (!quit)
+							Step(mouse, false, KeyCode.None);
+					};
 				case "down":
 					mouse = Point(words);
-					button = true;
-					break;
+					return () => Step(mouse, button = true, KeyCode.None);
 				case "up":
-					button = false;
-					break;
+					return () => Step(mouse, button = false, KeyCode.None);
 				case "key":
-					key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
-					break;
+					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
+					return () => Step(mouse, button, key);
 				case "wait":
-					frames = Math.Max(1, (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 30));
-					break;
-				default:
-					throw new FormatException();
+					int frames = Math.Max(1, (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 30));
+					return () =>
+					{
+						for (int i = 0; i < frames && !quit; i++)
+							Step(mouse, button, KeyCode.None);
+					};
 			}
-			for (int i = 0; i < frames && !quit; i++)
-				Step(mouse, button, i == 0 ? key : KeyCode.None);
+			throw new FormatException();
 		}
 
 		static Vector3 Point(string[] words)
@@ -356,7 +357,7 @@ namespace UnityEngine
 			GUI.drawn.ForEach(d => Log("  gui " + d));
 			GameObject[] live = Live().ToArray();
 			foreach (GUITexture g in live.Select(go => go.guiTexture).Where(g => g && g.enabled))
-				Log("  guitexture " + g.name + " " + g.texture + " " + g.pixelInset);
+				Log(string.Format("  guitexture {0} {1} {2} at {3:0} {4:0}", g.name, g.texture, g.pixelInset, g.pixelInset.x + g.pixelInset.width / 2, g.pixelInset.y + g.pixelInset.height / 2));
 			foreach (GUIText g in live.Select(go => go.guiText).Where(g => g && g.enabled))
 				Log("  guitext " + g.name + " \"" + g.text.Replace("\n", " | ") + "\"");
 			Camera cam = Camera.main;
