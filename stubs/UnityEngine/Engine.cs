@@ -11,7 +11,7 @@ namespace UnityEngine
 		public Collider collider;
 		public float distance;
 
-		public Transform transform { get { return collider.transform; } }
+		public Transform transform { get { return collider ? collider.transform : null; } }
 	}
 
 	public static class Physics

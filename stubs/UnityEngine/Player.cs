@@ -30,7 +30,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			objects.Clear();
+			foreach (GameObject go in objects.ToArray())
+				Kill(go);
 			pending.Clear();
 			scenes.Clear();
 			assets.Clear();
