@@ -112,7 +112,7 @@ public static partial class Game
 		string[] names = { "StartGame", "Options", "About", "Quit" };
 		for (int i = 0; i < names.Length; i++)
 		{
-			GameObject go = Make(names[i], new Vector3(0, 3 - 2 * i, 0), typeof(Animation), typeof(Button3D));
+			GameObject go = Make(names[i], new Vector3(3, 3 - 2 * i, 0), typeof(Animation), typeof(Button3D));
 			Box(go, Vector3.zero, new Vector3(4, 1.5f, 1), false);
 			Animation pixel = go.GetComponent<Animation>();
 			pixel["Take 0010"].length = 0.5f;
