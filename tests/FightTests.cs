@@ -192,4 +192,15 @@ public class FightTests
 		Assert.Equal(GameUI.thisScript.vikings[5].texture, GameUI.thisScript.places[5].texture);
 		Assert.Equal("GP_Bar01", GameUI.thisScript.barObject.texture.name);
 	}
+
+	[Fact]
+	public void TotemLightningStrikesEveryVikingOnceTheGameHasStarted()
+	{
+		Play.Start(4, "click 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 690 65");
+		Viking viking = Spawn("_ShieldViking", 2, 1);
+		Play.Step(61);
+		Assert.True(viking == null);
+		Assert.Equal(1, Count("Pentagram(Clone)"));
+		Assert.Equal(1, Count("LightningEffect(Clone)"));
+	}
 }
