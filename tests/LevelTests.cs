@@ -25,7 +25,9 @@ public class LevelTests
 	public void TeamSelectionAddsGivesBackShowsStartAndHides()
 	{
 		Assert.Equal(14, Regex.Matches(Play.Start(4, "wait 0.1\nshow"), @"gui texture \(.*\) _").Count);
-		Play.Do("click 442 328\nclick 410 65");
+		Play.Do("click 442 328");
+		Assert.StartsWith("2AxeViking", UI.informationText.text);
+		Play.Do("click 410 65");
 		Assert.Equal("_2AxeViking", UI.places[0].texture.name);
 		Assert.StartsWith("1AxeViking", UI.informationText.text);
 		Assert.False(GameObject.Find("Start_GUI").guiTexture.enabled);
@@ -61,11 +63,33 @@ public class LevelTests
 		Assert.Contains(value, new[] { 40, 50, 60, 70 });
 		Assert.Contains("guitext DamageText(Clone) \"" + value + "\"", shown);
 		Assert.Contains("Pixels: " + GameUI.pixels, UI.informationText.text);
+		Assert.Equal(5, Regex.Matches(Play.Do("click 660 430\nshow"), "object SpawnEffect").Count);
+		Assert.Equal(1, UI.selectedViking);
 		Play.Step(11);
 		Assert.True(GameObject.Find("PixelOldParticle").particleSystem.isPlaying);
 		Assert.NotNull(GameObject.Find("HurryUpText(Clone)"));
 		Assert.True(UI.points < 10000);
 		Assert.Contains("audio Main Camera Music2", Play.Do("show"));
+	}
+
+	[Fact]
+	public void LanesLightOnlyWhenTheChosenVikingIsPaidForAndLoaded()
+	{
+		string lane = Play.At(Started(), "object 1 tag StartPos");
+		StartPos start = GameObject.Find("StartPos").transform.Find("1").GetComponent<StartPos>();
+		Play.Do("click 660 430\nclick " + lane);
+		Assert.Equal(70, GameUI.pixels);
+		Assert.False(start.canSpawn);
+		Play.Do("click " + lane);
+		Assert.Equal(70, GameUI.pixels);
+		Play.Step(3.2f);
+		Assert.True(start.canSpawn);
+		Play.Do("click 450 430\nclick " + lane);
+		Assert.Equal(30, GameUI.pixels);
+		Play.Step(3.2f);
+		Assert.False(start.canSpawn);
+		Play.Do("click 730 430");
+		Assert.True(start.canSpawn);
 	}
 
 	[Fact]
@@ -147,8 +171,9 @@ public class LevelTests
 		Assert.Contains("TutorialTeam", Play.Do("click 50 240\nshow"));
 		Assert.DoesNotContain("Tutorial", Play.Do("click 50 240\nshow"));
 		Assert.Equal(1, Time.timeScale);
-		Assert.Contains("TutorialStart", Play.Do(AddFive + "click 690 65\nwait 0.1\nshow"));
+		Assert.Contains("TutorialStart", Play.Do(AddFive + "click 690 65\nwait 0.1\nkey Escape\nshow"));
 		Assert.Equal(0, Time.timeScale);
+		Assert.False(PauseMenu.isPaused);
 		Assert.DoesNotContain("Tutorial", Play.Do("click 50 240\nshow"));
 		Assert.Equal(1, Time.timeScale);
 	}
