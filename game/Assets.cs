@@ -33,7 +33,7 @@ public static partial class Game
 		pentagram = Effect("Pentagram");
 		breakAnimation = Make("BreakAnimation", typeof(Animation)).GetComponent<Animation>();
 		breakAnimation.clip.length = 0.6f;
-		Player.AddAsset(null, breakAnimation.gameObject);
+		Asset(null, breakAnimation.gameObject);
 		placeGUI = Asset(null, Make("Place_GUI", typeof(GUITexture))).guiTexture;
 		pauseButton = Asset(null, GuiButton("PauseButton_GUI", "Main Camera", "Pause", new Rect(680, 5, 50, 30))).GetComponent<Button>();
 		GameObject spawnEffect = Make("SpawnEffect");
@@ -73,8 +73,7 @@ public static partial class Game
 		hide.rect = ScreenRect(500, 40, 100, 50);
 		Asset("HideButton_GUI", hide.gameObject);
 
-		GameObject text = Make("DamageText", typeof(GUIText), typeof(AnimateDamage));
-		Player.AddAsset(null, text);
+		GameObject text = Asset(null, Make("DamageText", typeof(GUIText), typeof(AnimateDamage)));
 		SpawnPool pool = Make("_PoolManager", typeof(SpawnPool)).GetComponent<SpawnPool>();
 		pool.poolName = "Texts";
 		pool.prefab = text;

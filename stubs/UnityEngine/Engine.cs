@@ -186,7 +186,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Player.Out.WriteLine(message); }
+		public static void Log(object message) { Player.Log(message); }
 		public static void LogWarning(object message) { Log("Warning: " + message); }
 		public static void Break() { Log("Debug.Break"); }
 	}
