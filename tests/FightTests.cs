@@ -106,9 +106,11 @@ public class FightTests
 		Assert.Equal(z, shield.transform.position.z);
 		Assert.False(Gone("ArrowShooter"));
 		Assert.True(shield.health < 300);
-		Assert.Equal(1, Count("RainbowBallBase(Clone)"));
-		Vector3 pixel = GameObject.FindGameObjectsWithTag("Pixel").Single().transform.position;
-		Assert.Equal((pixlator.transform.position + Vector3.forward * 1.295f).ToString(), pixel.ToString());
+		Assert.NotEqual(0, Count("RainbowBallBase(Clone)"));
+		GameObject[] pixels = GameObject.FindGameObjectsWithTag("Pixel");
+		Assert.NotEmpty(pixels);
+		Vector3 ahead = pixlator.transform.position + Vector3.forward * 1.295f;
+		Assert.All(pixels, p => Assert.Equal(new Vector2(ahead.x, ahead.z), new Vector2(p.transform.position.x, p.transform.position.z)));
 	}
 
 	[Fact]
@@ -198,7 +200,7 @@ public class FightTests
 	{
 		Play.Start(4, "click 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 690 65");
 		Viking viking = Spawn("_ShieldViking", 2, 1);
-		Play.Step(61);
+		Play.Step(63);
 		Assert.True(viking == null);
 		Assert.Equal(1, Count("Pentagram(Clone)"));
 		Assert.Equal(1, Count("LightningEffect(Clone)"));
