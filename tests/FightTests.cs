@@ -198,7 +198,7 @@ public class FightTests
 	[Fact]
 	public void TotemLightningStrikesEveryVikingOnceTheGameHasStarted()
 	{
-		Play.Start(4, "click 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 690 65");
+		Play.Start(4, Play.TeamAndStart);
 		Viking viking = Spawn("_ShieldViking", 2, 1);
 		Play.Step(63);
 		Assert.True(viking == null);

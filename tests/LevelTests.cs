@@ -6,14 +6,12 @@ using Xunit;
 // Level2 (scene 4) played from the start's scenes on typed commands.
 public class LevelTests
 {
-	const string AddFive = "click 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 410 65\n";
-
 	static GameUI UI { get { return GameUI.thisScript; } }
 
 	static string Started()
 	{
 		Play.Start(4);
-		return Play.Do(AddFive + "click 690 65\nwait 0.1\nshow");
+		return Play.Do(Play.TeamAndStart + "wait 0.1\nshow");
 	}
 
 	static string[] Buttons(string listing)
@@ -171,7 +169,7 @@ public class LevelTests
 		Assert.Contains("TutorialTeam", Play.Do("click 50 240\nshow"));
 		Assert.DoesNotContain("Tutorial", Play.Do("click 50 240\nshow"));
 		Assert.Equal(1, Time.timeScale);
-		Assert.Contains("TutorialStart", Play.Do(AddFive + "click 690 65\nwait 0.1\nkey Escape\nshow"));
+		Assert.Contains("TutorialStart", Play.Do(Play.TeamAndStart + "wait 0.1\nkey Escape\nshow"));
 		Assert.Equal(0, Time.timeScale);
 		Assert.False(PauseMenu.isPaused);
 		Assert.DoesNotContain("Tutorial", Play.Do("click 50 240\nshow"));

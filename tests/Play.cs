@@ -11,6 +11,9 @@ static class Play
 {
 	static StringWriter log;
 
+	// Adds the first five vikings of the selection to the team and presses Start.
+	public const string TeamAndStart = "click 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 410 65\nclick 690 65\n";
+
 	public static string Log { get { return log.ToString(); } }
 
 	public static void Fresh()
