@@ -64,19 +64,20 @@ public class FightTests
 	}
 
 	[Fact]
-	public void MagesStrikeOnFourSidesIceDamagingAndFireFreezing()
+	public void MagesStrikeOnFourSidesIceFreezingAndFireBurning()
 	{
 		Board();
 		EnemyObj[] blocks = { Block(3, 1), Block(2, 0), Block(4, 0), Block(3, -1) };
 		Spawn("_IceMageViking", 3, 0);
 		Play.Step(0.2f);
-		Assert.Equal(4, Count("Ice(Clone)"));
+		Assert.Equal(4, Count("groundImpact(Clone)"));
+		Assert.True(blocks.All(b => b.freezed));
 		Play.Step(3);
 		Assert.True(blocks.All(b => b == null));
 		Spawn("_FireMageViking", 2, 3.5f);
-		Play.Step(1);
-		Assert.True((GameObject.Find("DeflectorA").GetComponent(typeof(EnemyObj)) as EnemyObj).freezed);
-		Assert.Equal(1, Count("groundImpact(Clone)"));
+		Play.Step(0.7f);
+		Assert.False((GameObject.Find("DeflectorA").GetComponent(typeof(EnemyObj)) as EnemyObj).freezed);
+		Assert.Equal(1, Count("FlameMAGE(Clone)"));
 	}
 
 	[Fact]
@@ -150,6 +151,22 @@ public class FightTests
 		Assert.True(passive.health < 300);
 		Assert.True(flame.health < 300);
 		Assert.Equal(1, Count("Flame(Clone)"));
+		(GameObject.Find("PassiveCollision").GetComponent(typeof(EnemyObj)) as EnemyObj).Freeze(-10);
+		int health = passive.health;
+		Play.Step(2);
+		Assert.True(passive.health < health);
+	}
+
+	[Fact]
+	public void TheDefenceBuffIsTakenOnceFromFloorAndFireHits()
+	{
+		Board();
+		Viking.pDef = 3;
+		Viking viking = Spawn("_ShieldViking", 2, 2.5f);
+		Play.Step(3);
+		Assert.Equal(293, viking.health);
+		viking.GetHitFromFire(10);
+		Assert.Equal(286, viking.health);
 	}
 
 	[Fact]
@@ -158,6 +175,7 @@ public class FightTests
 		Board();
 		Viking blasted = Spawn("_1AxeViking", 1, 2.5f);
 		Viking frozen = Spawn("_1AxeViking", 3, 2.5f);
+		(GameObject.Find("Mine").GetComponent(typeof(EnemyObj)) as EnemyObj).Freeze(0);
 		Play.Step(1);
 		Assert.Equal(80, blasted.health);
 		Assert.True(Gone("Mine") && Gone("IceMine"));

@@ -21,6 +21,7 @@ static class Play
 		Player.Reset();
 		Player.Out = log = new StringWriter();
 		PauseMenu.isPaused = Tutorial.isPaused = false;
+		Viking.pDef = 0;
 	}
 
 	public static string Start(int scene, string commands = "")

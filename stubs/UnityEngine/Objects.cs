@@ -170,6 +170,7 @@ namespace UnityEngine
 			public IEnumerator steps;
 			public int frame;
 			public float wakeTime;
+			public string name;
 		}
 
 		internal List<Routine> routines = new List<Routine>();
@@ -183,9 +184,12 @@ namespace UnityEngine
 			awoken = started = false;
 		}
 
-		public void StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine) { Begin(new Routine { steps = routine }); }
+		public void StartCoroutine(string methodName) { Begin(new Routine { steps = (IEnumerator)Player.Call(this, methodName), name = methodName }); }
+		public void StopCoroutine(string methodName) { routines.RemoveAll(r => r.name == methodName); }
+
+		void Begin(Routine r)
 		{
-			Routine r = new Routine { steps = routine };
 			routines.Add(r);
 			Resume(r);
 		}

@@ -208,9 +208,9 @@ public class Viking : MonoBehaviour
 					else{
 						IEnumerator routine;
 						if(element == Element.Ice)
-							routine = AttackAllSides("Ice");
+							routine = AttackAllSides("groundImpact", "Ice");
 						else
-							routine = AttackAllSides("groundImpact", "FlameMAGE");
+							routine = AttackAllSides("FlameMAGE");
 						PlayRandomClip(attackClip);
 						while(routine.MoveNext())
 							yield return null;
@@ -387,7 +387,6 @@ public class Viking : MonoBehaviour
 		if(iced)
 			return;
 		
-		damage -= pDef;
 		PlayRandomClip(getHitClip);
 		SubstractHealth(damage, new Color(0.5f, 0.4f, 0.3f));
 	}
@@ -467,7 +466,7 @@ public class Viking : MonoBehaviour
 		
 		if(Time.time > lastHitTime + 1){
 			if(hit.CompareTag("FloorEnemy")){
-				SubstractHealth((hit.GetComponent(typeof(EnemyObj)) as EnemyObj).attack - pDef, new Color(0.6f, 0.4f, 0.4f));
+				SubstractHealth((hit.GetComponent(typeof(EnemyObj)) as EnemyObj).attack, new Color(0.6f, 0.4f, 0.4f));
 				PlayRandomClip(getHitClip);
 				lastHitTime = Time.time;
 			}

@@ -133,8 +133,8 @@ public class EnemyObj : MonoBehaviour {
 	public void Freeze(int value) {
 		AdjustHealth(value);
 		if (attackType != AttackType.flame && !dead) {
-			StopAllCoroutines();
-			StartCoroutine(FreezeRoutine());
+			StopCoroutine("FreezeRoutine");
+			StartCoroutine("FreezeRoutine");
 		}
 	}
 	
