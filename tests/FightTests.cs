@@ -19,6 +19,11 @@ public class FightTests
 		return (EnemyObj)Object.Instantiate(Resources.Load("Ice_Mine", typeof(EnemyObj)), new Vector3((lane - 1) * 1.295f, 0, row * 1.295f), Quaternion.identity);
 	}
 
+	static EnemyObj Enemy(string name)
+	{
+		return GameObject.Find(name).GetComponent(typeof(EnemyObj)) as EnemyObj;
+	}
+
 	static bool Gone(string name)
 	{
 		return GameObject.Find(name) == null;
@@ -76,7 +81,7 @@ public class FightTests
 		Assert.True(blocks.All(b => b == null));
 		Spawn("_FireMageViking", 2, 3.5f);
 		Play.Step(0.7f);
-		Assert.False((GameObject.Find("DeflectorA").GetComponent(typeof(EnemyObj)) as EnemyObj).freezed);
+		Assert.False(Enemy("DeflectorA").freezed);
 		Assert.Equal(1, Count("FlameMAGE(Clone)"));
 	}
 
@@ -151,7 +156,7 @@ public class FightTests
 		Assert.True(passive.health < 300);
 		Assert.True(flame.health < 300);
 		Assert.Equal(1, Count("Flame(Clone)"));
-		(GameObject.Find("PassiveCollision").GetComponent(typeof(EnemyObj)) as EnemyObj).Freeze(-10);
+		Enemy("PassiveCollision").Freeze(-10);
 		int health = passive.health;
 		Play.Step(2);
 		Assert.True(passive.health < health);
@@ -175,7 +180,7 @@ public class FightTests
 		Board();
 		Viking blasted = Spawn("_1AxeViking", 1, 2.5f);
 		Viking frozen = Spawn("_1AxeViking", 3, 2.5f);
-		(GameObject.Find("Mine").GetComponent(typeof(EnemyObj)) as EnemyObj).Freeze(0);
+		Enemy("Mine").Freeze(0);
 		Play.Step(1);
 		Assert.Equal(80, blasted.health);
 		Assert.True(Gone("Mine") && Gone("IceMine"));
