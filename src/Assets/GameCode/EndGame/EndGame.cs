@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -50,21 +49,21 @@ public class EndGame : MonoBehaviour
 		{
 			if (GUI.Button(RectClass.ResizeToScreen(new Rect(1.5f, 3.31f, 13.08f, 10.23f)), string.Empty, guiStyle))
 			{
-				base.audio.clip = buttonClip;
-				base.audio.Play();
-				base.Invoke("NextLevelButton", buttonClip.length);
+				audio.clip = buttonClip;
+				audio.Play();
+				Invoke("NextLevelButton", buttonClip.length);
 			}
 			if (GUI.Button(RectClass.ResizeToScreen(new Rect(4.2f, 2.48f, 14.04f, 9.8f)), string.Empty, guiStyle))
 			{
-				base.audio.clip = buttonClip;
-				base.audio.Play();
-				base.Invoke("LevelsButton", buttonClip.length);
+				audio.clip = buttonClip;
+				audio.Play();
+				Invoke("LevelsButton", buttonClip.length);
 			}
 			if (GUI.Button(RectClass.ResizeToScreen(new Rect(1.5f, 2.06f, 13.77f, 9.22f)), string.Empty, guiStyle))
 			{
-				base.audio.clip = buttonClip;
-				base.audio.Play();
-				base.Invoke("RestartLevelButton", buttonClip.length);
+				audio.clip = buttonClip;
+				audio.Play();
+				Invoke("RestartLevelButton", buttonClip.length);
 			}
 		}
 		GUI.Label(RectClass.ResizeToScreen(new Rect(3.1f, 2.56f, 4f, 3.06f)), "Pixels: " + score.ToString(), guiStyle);
@@ -81,15 +80,15 @@ public class EndGame : MonoBehaviour
 		{
 			return instance;
 		}
-		instance = ((UnityEngine.Object.Instantiate(Resources.Load("CompletedGame_GUI")) as GameObject).GetComponent(typeof(EndGame)) as EndGame);
+		instance = ((Instantiate(Resources.Load("CompletedGame_GUI")) as GameObject).GetComponent(typeof(EndGame)) as EndGame);
 		return instance;
 	}
 
 	public void AddScore(int addTo)
 	{
-		base.StartCoroutine(AddScoreRoutine(addTo));
-		base.audio.clip = counting;
-		base.audio.Play();
+		StartCoroutine(AddScoreRoutine(addTo));
+		audio.clip = counting;
+		audio.Play();
 	}
 
 	private IEnumerator AddScoreRoutine(int addTo)
@@ -154,31 +153,31 @@ public class EndGame : MonoBehaviour
 	private void AddPixel()
 	{
 		curPixelsCount++;
-		base.audio.clip = star;
+		audio.clip = star;
 		switch (curPixelsCount)
 		{
 		case 0:
-			base.audio.Play();
+			audio.Play();
 			curTexture = emptyPixels;
 			break;
 		case 1:
-			base.audio.Play();
+			audio.Play();
 			curTexture = onePixel;
 			break;
 		case 2:
-			base.audio.Play();
+			audio.Play();
 			curTexture = twoPixel;
 			break;
 		case 3:
-			base.audio.Play();
+			audio.Play();
 			curTexture = threePixel;
 			break;
 		case 4:
-			base.audio.Play();
+			audio.Play();
 			curTexture = fourPixel;
 			break;
 		case 6:
-			base.audio.Play();
+			audio.Play();
 			curTexture = fullPixels;
 			break;
 		}

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class LaserHouseA : MonoBehaviour
@@ -12,7 +11,7 @@ public class LaserHouseA : MonoBehaviour
 		if (!destroied)
 		{
 			destroied = true;
-			UnityEngine.Object.Destroy(laser);
+			Destroy(laser);
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -16,27 +15,27 @@ public class Flame : MonoBehaviour
 	private void Awake()
 	{
 		particleEffect = (Resources.Load("Flame") as GameObject);
-		script = base.GetComponent<EnemyObj>();
-		t = base.GetComponent<Transform>();
-		base.StartCoroutine(FindVikings());
+		script = GetComponent<EnemyObj>();
+		t = GetComponent<Transform>();
+		StartCoroutine(FindVikings());
 	}
 
 	private IEnumerator FindVikings()
 	{
-		while (!Physics.Raycast(base.transform.position + Vector3.up * base.transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer))
+		while (!Physics.Raycast(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer))
 		{
 			yield return new WaitForSeconds(1f);
 		}
-		base.StartCoroutine(StartFlame());
+		StartCoroutine(StartFlame());
 	}
 
 	private IEnumerator StartFlame()
 	{
 		on = true;
-		base.audio.loop = true;
+		audio.loop = true;
 		script.PlayRandomAudio(script.attackClip);
-		particleInst = (UnityEngine.Object.Instantiate(particleEffect, t.position, particleEffect.transform.rotation) as GameObject);
-		RaycastHit[] hitsInfo = Physics.RaycastAll(base.transform.position + Vector3.up * base.transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer);
+		particleInst = (Instantiate(particleEffect, t.position, particleEffect.transform.rotation) as GameObject);
+		RaycastHit[] hitsInfo = Physics.RaycastAll(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer);
 		while (hitsInfo.Length > 0)
 		{
 			foreach (RaycastHit hitInfo in hitsInfo)
@@ -44,17 +43,17 @@ public class Flame : MonoBehaviour
 				((Viking)hitInfo.transform.GetComponent(typeof(Viking))).SubstractHealth(script.attack, new Color(0.6f, 0.4f, 0.4f));
 			}
 			yield return new WaitForSeconds(script.coolDown);
-			hitsInfo = Physics.RaycastAll(base.transform.position + Vector3.up * base.transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer);
+			hitsInfo = Physics.RaycastAll(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer);
 		}
 		DestroyParticle();
-		base.audio.Stop();
-		base.audio.loop = false;
-		base.StartCoroutine(FindVikings());
+		audio.Stop();
+		audio.loop = false;
+		StartCoroutine(FindVikings());
 	}
 
 	public void Die()
 	{
-		UnityEngine.Object.Instantiate(killParticle, new Vector3(t.position.x, 0.5f, t.position.z), Quaternion.identity);
+		Instantiate(killParticle, new Vector3(t.position.x, 0.5f, t.position.z), Quaternion.identity);
 		DestroyParticle();
 	}
 
@@ -67,6 +66,6 @@ public class Flame : MonoBehaviour
 		on = false;
 		Transform flameChild = particleInst.transform.GetChild(0).GetChild(0);
 		flameChild.particleSystem.Stop(true);
-		UnityEngine.Object.Destroy(particleInst, 1.5f);
+		Destroy(particleInst, 1.5f);
 	}
 }

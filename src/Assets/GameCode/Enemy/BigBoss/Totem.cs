@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -11,32 +10,32 @@ public class Totem : MonoBehaviour
 
 	public void StartFunction()
 	{
-		float x = UnityEngine.Random.Range(timeMin, timeMax);
-		base.StartCoroutine(WaitForXMinutes(x));
+		float x = Random.Range(timeMin, timeMax);
+		StartCoroutine(WaitForXMinutes(x));
 	}
 
 	private IEnumerator WaitForXMinutes(float x)
 	{
 		yield return new WaitForSeconds(x);
-		base.StartCoroutine(KillVikings(x));
+		StartCoroutine(KillVikings(x));
 	}
 
 	private IEnumerator KillVikings(float time)
 	{
-		Transform t = base.transform;
-		UnityEngine.Object.Instantiate(pentagram, new Vector3(t.position.x, 0f, t.position.z), Quaternion.identity);
-		EnemyObj script = base.GetComponent<EnemyObj>();
+		Transform t = transform;
+		Instantiate(pentagram, new Vector3(t.position.x, 0f, t.position.z), Quaternion.identity);
+		EnemyObj script = GetComponent<EnemyObj>();
 		script.PlayRandomAudio(script.attackClip);
 		yield return new WaitForSeconds(1.5f);
 		if (GameUI.thisScript.ended)
 		{
 			yield break;
 		}
-		Viking[] vikings = UnityEngine.Object.FindObjectsOfType(typeof(Viking)) as Viking[];
+		Viking[] vikings = FindObjectsOfType(typeof(Viking)) as Viking[];
 		int i = 0;
 		while (i < vikings.Length)
 		{
-			UnityEngine.Object.Instantiate(lightningEffect, new Vector3(vikings[i].t.position.x, 1.5f, vikings[i].t.position.z), Quaternion.identity);
+			Instantiate(lightningEffect, new Vector3(vikings[i].t.position.x, 1.5f, vikings[i].t.position.z), Quaternion.identity);
 			vikings[i].SubstractHealth(10000000, new Color(0.6f, 0.4f, 0.4f));
 			yield return new WaitForSeconds(0.1f);
 			if (GameUI.thisScript.ended)
@@ -45,6 +44,6 @@ public class Totem : MonoBehaviour
 			}
 			i++;
 		}
-		base.StartCoroutine(WaitForXMinutes(time));
+		StartCoroutine(WaitForXMinutes(time));
 	}
 }

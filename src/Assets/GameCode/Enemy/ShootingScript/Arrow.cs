@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -18,9 +17,9 @@ public class Arrow : MonoBehaviour
 	public void Initialize(Transform target)
 	{
 		this.target = target;
-		t = base.transform;
-		base.StartCoroutine(LobArrowRoutine());
-		UnityEngine.Object.Destroy(base.gameObject, 4f);
+		t = transform;
+		StartCoroutine(LobArrowRoutine());
+		Destroy(gameObject, 4f);
 	}
 
 	private void OnTriggerEnter(Collider hit)
@@ -39,7 +38,7 @@ public class Arrow : MonoBehaviour
 			{
 				hit.GetComponent<Viking>().SubstractHealth(attack, new Color(0.6f, 0.4f, 0.4f));
 			}
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 
@@ -69,6 +68,6 @@ public class Arrow : MonoBehaviour
 			yield return null;
 		}
 		while (angle < 180f);
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -19,7 +18,7 @@ public class ShootArrows : MonoBehaviour
 
 	private void Awake()
 	{
-		enemyScript = base.GetComponent<EnemyObj>();
+		enemyScript = GetComponent<EnemyObj>();
 		attack = enemyScript.attack;
 		coolDown = enemyScript.coolDown;
 		range = enemyScript.range;
@@ -35,8 +34,8 @@ public class ShootArrows : MonoBehaviour
 		{
 			arrow = (Resources.Load("EnemyArrow_Ice", typeof(Arrow)) as Arrow);
 		}
-		spawnPoint = base.transform.Find("SpawnPoint");
-		base.StartCoroutine(FindVikings());
+		spawnPoint = transform.Find("SpawnPoint");
+		StartCoroutine(FindVikings());
 	}
 
 	private IEnumerator ShootUpdate(Transform target)
@@ -61,7 +60,7 @@ public class ShootArrows : MonoBehaviour
 						target = hitInfo.transform;
 					}
 					enemyScript.PlayRandomAudio(enemyScript.attackClip);
-					Arrow arrowInst = UnityEngine.Object.Instantiate(arrow, spawnPoint.position, spawnPoint.rotation) as Arrow;
+					Arrow arrowInst = Instantiate(arrow, spawnPoint.position, spawnPoint.rotation) as Arrow;
 					arrowInst.attack = attack;
 					arrowInst.speed = arrowSpeed;
 					arrowInst.direction = rayDir;
@@ -83,21 +82,21 @@ public class ShootArrows : MonoBehaviour
 			{
 				yield break;
 			}
-			position = base.transform.position;
+			position = transform.position;
 			up = Vector3.up;
-			scale = base.transform.localScale;
+			scale = transform.localScale;
 		}
 		while (Physics.Raycast(position + up * scale.y / 2f, rayDir, out hitInfo, range * 1.295f, (int)vikingLayer));
-		base.StartCoroutine(FindVikings());
+		StartCoroutine(FindVikings());
 	}
 
 	private IEnumerator FindVikings()
 	{
 		RaycastHit hitInfo;
-		while (!Physics.Raycast(base.transform.position + Vector3.up * base.transform.localScale.y / 2f, rayDir, out hitInfo, range * 1.295f, (int)vikingLayer))
+		while (!Physics.Raycast(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, out hitInfo, range * 1.295f, (int)vikingLayer))
 		{
 			yield return new WaitForSeconds(1f);
 		}
-		base.StartCoroutine(ShootUpdate(hitInfo.transform));
+		StartCoroutine(ShootUpdate(hitInfo.transform));
 	}
 }

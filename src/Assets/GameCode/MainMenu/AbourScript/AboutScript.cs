@@ -14,7 +14,7 @@ public class AboutScript : MonoBehaviour
 	// Use this for initialization
 	private void Awake()
 	{
-		gameObj = base.gameObject;
+		gameObj = gameObject;
 		youtubeRect = RectClass.ResizeToScreen(new Rect(7.9f, 1.9f, 16.02f, 8.27f));
 		facebookRect = RectClass.ResizeToScreen(new Rect(7.92f, 1.33f, 16.13f, 9.57f));
 		playstoreRect = RectClass.ResizeToScreen(new Rect(2.98f, 1.32f, 5.54f, 10.6f));

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -18,16 +17,16 @@ public class Button : MonoBehaviour
 		newRect = new Rect((float)Screen.width / rect.x, (float)Screen.height / rect.y, (float)Screen.width / rect.width, (float)Screen.height / rect.height);
 		if (draw)
 		{
-			base.guiTexture.pixelInset = newRect;
+			guiTexture.pixelInset = newRect;
 		}
-		base.StartCoroutine(HoverCheck());
+		StartCoroutine(HoverCheck());
 	}
 
 	private IEnumerator HoverCheck()
 	{
 		if (draw)
 		{
-			base.guiTexture.texture = normal;
+			guiTexture.texture = normal;
 		}
 		while (!newRect.Contains(Input.mousePosition))
 		{
@@ -35,17 +34,17 @@ public class Button : MonoBehaviour
 			newRect = new Rect((float)Screen.width / rect.x, (float)Screen.height / rect.y, (float)Screen.width / rect.width, (float)Screen.height / rect.height);
 			if (draw)
 			{
-				base.guiTexture.pixelInset = newRect;
+				guiTexture.pixelInset = newRect;
 			}
 		}
-		base.StartCoroutine(Hover());
+		StartCoroutine(Hover());
 	}
 
 	private IEnumerator Hover()
 	{
 		if (draw)
 		{
-			base.guiTexture.texture = hover;
+			guiTexture.texture = hover;
 		}
 		while (newRect.Contains(Input.mousePosition))
 		{
@@ -55,6 +54,6 @@ public class Button : MonoBehaviour
 			}
 			yield return 0;
 		}
-		base.StartCoroutine(HoverCheck());
+		StartCoroutine(HoverCheck());
 	}
 }

@@ -19,7 +19,7 @@ public class Button3D : MonoBehaviour
 	{
 		if (!beingUsed)
 		{
-			base.StartCoroutine(RotateRoutine());
+			StartCoroutine(RotateRoutine());
 		}
 	}
 
