@@ -347,7 +347,7 @@ public class GameUI : MonoBehaviour
 		while(true) 
 		{
 			Pixel.GenerateRandomPixel();
-			yield return new WaitForSeconds((float)Random.Range(9,14));
+			yield return new WaitForSeconds(Random.Range(9,14));
 		}
 	}
 	

@@ -54,7 +54,7 @@ public class LevelSelection : MonoBehaviour
 	void OnGUI ()
 	{
 		GUI.skin = skin;
-		System.Int32 i = 0;
+		int i = 0;
 		for(int y = 0; y < 3; y++)
 			for(int x = 0; x < 5; x++)
 			{							

@@ -163,7 +163,7 @@ public class Viking : MonoBehaviour
 				StartCoroutine(Walk());
 				yield break;
 			}
-			Instantiate(Resources.Load("sacredGroundTeleport", typeof(GameObject)) as GameObject, new Vector3(t.position.x, 0, t.position.z), Quaternion.identity);
+			Instantiate(Resources.Load("sacredGroundTeleport", typeof(GameObject)), new Vector3(t.position.x, 0, t.position.z), Quaternion.identity);
 			Hide();
 			yield return new WaitForSeconds(1);
 			Show();
@@ -512,7 +512,7 @@ public class Viking : MonoBehaviour
 		walkDistance += direction*tileSize*2;
 		
 		t.position = startPos + walkDistance;
-		Instantiate(Resources.Load("sacredGroundTeleport", typeof(GameObject)) as GameObject, new Vector3(t.position.x, 0, t.position.z), Quaternion.identity);
+		Instantiate(Resources.Load("sacredGroundTeleport", typeof(GameObject)), new Vector3(t.position.x, 0, t.position.z), Quaternion.identity);
 		
 		target = null;
 		StartCoroutine(Walk());

@@ -7,7 +7,7 @@ public class VikingArrow : MonoBehaviour
 	public Element element;
 
 	Vector3 dir;
-    public System.Collections.IEnumerator InitializeArrow(Vector3 dir, float speed, EnemyObj target, int attack, float time)
+    public IEnumerator InitializeArrow(Vector3 dir, float speed, EnemyObj target, int attack, float time)
     {
         t = transform;
         t.localEulerAngles = new Vector3(122, 0, 0);

@@ -36,7 +36,7 @@ public class EndGame : MonoBehaviour
 
 	private void Awake()
 	{
-		buttonClip = (Resources.Load("ButteonSound_02", typeof(AudioClip)) as AudioClip);
+		buttonClip = Resources.Load("ButteonSound_02", typeof(AudioClip)) as AudioClip;
 		curTexture = emptyPixels;
 		PauseMenu.DestroyPauseObject();
 		Viking.End();
@@ -68,7 +68,7 @@ public class EndGame : MonoBehaviour
 		}
 		GUI.Label(RectClass.ResizeToScreen(new Rect(3.1f, 2.56f, 4f, 3.06f)), "Pixels: " + score.ToString(), guiStyle);
 		GUI.Label(RectClass.ResizeToScreen(new Rect(3.04f, 3.84f, 2f, 2f)), "Level: " + level.ToString(), guiStyle);
-		if ((bool)curTexture)
+		if (curTexture)
 		{
 			GUI.DrawTexture(RectClass.ResizeToScreen(new Rect(3f, 1.95f, 3.31f, 8.07f)), curTexture);
 		}
@@ -80,7 +80,7 @@ public class EndGame : MonoBehaviour
 		{
 			return instance;
 		}
-		instance = ((Instantiate(Resources.Load("CompletedGame_GUI")) as GameObject).GetComponent(typeof(EndGame)) as EndGame);
+		instance = (Instantiate(Resources.Load("CompletedGame_GUI")) as GameObject).GetComponent(typeof(EndGame)) as EndGame;
 		return instance;
 	}
 
@@ -93,7 +93,7 @@ public class EndGame : MonoBehaviour
 
 	private IEnumerator AddScoreRoutine(int addTo)
 	{
-		float speed = (float)addTo / 3f;
+		float speed = addTo / 3f;
 		float scoreTemp = 0f;
 		do
 		{

@@ -14,7 +14,7 @@ public class Flame : MonoBehaviour
 
 	private void Awake()
 	{
-		particleEffect = (Resources.Load("Flame") as GameObject);
+		particleEffect = Resources.Load("Flame") as GameObject;
 		script = GetComponent<EnemyObj>();
 		t = GetComponent<Transform>();
 		StartCoroutine(FindVikings());
@@ -22,7 +22,7 @@ public class Flame : MonoBehaviour
 
 	private IEnumerator FindVikings()
 	{
-		while (!Physics.Raycast(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer))
+		while (!Physics.Raycast(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, vikingLayer))
 		{
 			yield return new WaitForSeconds(1f);
 		}
@@ -34,8 +34,8 @@ public class Flame : MonoBehaviour
 		on = true;
 		audio.loop = true;
 		script.PlayRandomAudio(script.attackClip);
-		particleInst = (Instantiate(particleEffect, t.position, particleEffect.transform.rotation) as GameObject);
-		RaycastHit[] hitsInfo = Physics.RaycastAll(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer);
+		particleInst = Instantiate(particleEffect, t.position, particleEffect.transform.rotation) as GameObject;
+		RaycastHit[] hitsInfo = Physics.RaycastAll(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, vikingLayer);
 		while (hitsInfo.Length > 0)
 		{
 			foreach (RaycastHit hitInfo in hitsInfo)
@@ -43,7 +43,7 @@ public class Flame : MonoBehaviour
 				((Viking)hitInfo.transform.GetComponent(typeof(Viking))).SubstractHealth(script.attack, new Color(0.6f, 0.4f, 0.4f));
 			}
 			yield return new WaitForSeconds(script.coolDown);
-			hitsInfo = Physics.RaycastAll(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, (int)vikingLayer);
+			hitsInfo = Physics.RaycastAll(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, script.range * 1.295f, vikingLayer);
 		}
 		DestroyParticle();
 		audio.Stop();

@@ -24,15 +24,15 @@ public class ShootArrows : MonoBehaviour
 		range = enemyScript.range;
 		if (fireAttack > 0)
 		{
-			arrow = (Resources.Load("EnemyArrow_Fire", typeof(Arrow)) as Arrow);
+			arrow = Resources.Load("EnemyArrow_Fire", typeof(Arrow)) as Arrow;
 		}
 		else if (fireAttack == 0)
 		{
-			arrow = (Resources.Load("EnemyArrow_Normal", typeof(Arrow)) as Arrow);
+			arrow = Resources.Load("EnemyArrow_Normal", typeof(Arrow)) as Arrow;
 		}
 		else
 		{
-			arrow = (Resources.Load("EnemyArrow_Ice", typeof(Arrow)) as Arrow);
+			arrow = Resources.Load("EnemyArrow_Ice", typeof(Arrow)) as Arrow;
 		}
 		spawnPoint = transform.Find("SpawnPoint");
 		StartCoroutine(FindVikings());
@@ -86,14 +86,14 @@ public class ShootArrows : MonoBehaviour
 			up = Vector3.up;
 			scale = transform.localScale;
 		}
-		while (Physics.Raycast(position + up * scale.y / 2f, rayDir, out hitInfo, range * 1.295f, (int)vikingLayer));
+		while (Physics.Raycast(position + up * scale.y / 2f, rayDir, out hitInfo, range * 1.295f, vikingLayer));
 		StartCoroutine(FindVikings());
 	}
 
 	private IEnumerator FindVikings()
 	{
 		RaycastHit hitInfo;
-		while (!Physics.Raycast(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, out hitInfo, range * 1.295f, (int)vikingLayer))
+		while (!Physics.Raycast(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, out hitInfo, range * 1.295f, vikingLayer))
 		{
 			yield return new WaitForSeconds(1f);
 		}

@@ -14,7 +14,7 @@ public class Button : MonoBehaviour
 
 	private void Awake()
 	{
-		newRect = new Rect((float)Screen.width / rect.x, (float)Screen.height / rect.y, (float)Screen.width / rect.width, (float)Screen.height / rect.height);
+		newRect = new Rect(Screen.width / rect.x, Screen.height / rect.y, Screen.width / rect.width, Screen.height / rect.height);
 		if (draw)
 		{
 			guiTexture.pixelInset = newRect;
@@ -31,7 +31,7 @@ public class Button : MonoBehaviour
 		while (!newRect.Contains(Input.mousePosition))
 		{
 			yield return 0;
-			newRect = new Rect((float)Screen.width / rect.x, (float)Screen.height / rect.y, (float)Screen.width / rect.width, (float)Screen.height / rect.height);
+			newRect = new Rect(Screen.width / rect.x, Screen.height / rect.y, Screen.width / rect.width, Screen.height / rect.height);
 			if (draw)
 			{
 				guiTexture.pixelInset = newRect;

@@ -11,7 +11,7 @@ public class Button3D : MonoBehaviour
 
 	private void Awake()
 	{
-		script = (Camera.main.GetComponent(typeof(MainMenu)) as MainMenu);
+		script = Camera.main.GetComponent(typeof(MainMenu)) as MainMenu;
 		info = script.GetType().GetMethod(functionName);
 	}
 

@@ -4,6 +4,6 @@ public class RectClass
 {
 	public static Rect ResizeToScreen(Rect rect)
 	{
-		return new Rect((float)Screen.width / rect.x, (float)Screen.height / rect.y, (float)Screen.width / rect.width, (float)Screen.height / rect.height);
+		return new Rect(Screen.width / rect.x, Screen.height / rect.y, Screen.width / rect.width, Screen.height / rect.height);
 	}
 }
