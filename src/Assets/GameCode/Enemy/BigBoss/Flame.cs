@@ -64,8 +64,7 @@ public class Flame : MonoBehaviour
 			return;
 		}
 		on = false;
-		Transform flameChild = particleInst.transform.GetChild(0).GetChild(0);
-		flameChild.particleSystem.Stop(true);
+		particleInst.transform.GetChild(0).GetChild(0).particleSystem.Stop(true);
 		Destroy(particleInst, 1.5f);
 	}
 }

@@ -41,9 +41,6 @@ public class ShootArrows : MonoBehaviour
 	private IEnumerator ShootUpdate(Transform target)
 	{
 		RaycastHit hitInfo = default(RaycastHit);
-		Vector3 position;
-		Vector3 up;
-		Vector3 scale;
 		do
 		{
 			if (!enemyScript.freezed)
@@ -82,11 +79,8 @@ public class ShootArrows : MonoBehaviour
 			{
 				yield break;
 			}
-			position = transform.position;
-			up = Vector3.up;
-			scale = transform.localScale;
 		}
-		while (Physics.Raycast(position + up * scale.y / 2f, rayDir, out hitInfo, range * 1.295f, vikingLayer));
+		while (Physics.Raycast(transform.position + Vector3.up * transform.localScale.y / 2f, rayDir, out hitInfo, range * 1.295f, vikingLayer));
 		StartCoroutine(FindVikings());
 	}
 
