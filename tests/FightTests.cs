@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Vikings and enemies on Level2's board, each viking sent as GameUI.SpawnVikin sends it.
+// Vikings and enemies on Level2's board, each viking sent as GameUI.SpawnViking sends it.
 public class FightTests
 {
 	static Viking Spawn(string name, int lane, float row)

@@ -250,7 +250,7 @@ public class GameUI : MonoBehaviour
 		HurryUpText.CreateInstance();
 	}
 	
-	void SpawnVikin (Viking viking, Vector3 spawnPoint, Vector3 direction)
+	void SpawnViking (Viking viking, Vector3 spawnPoint, Vector3 direction)
 	{		
 		Viking v = Instantiate(viking, spawnPoint, viking.transform.rotation) as Viking;
 		v.direction = direction;
@@ -431,7 +431,7 @@ public class GameUI : MonoBehaviour
 							Vector3 direction = Vector3.zero;
 							if(CanSpawnViking() && (hitInfo.transform.GetComponent(typeof(StartPos)) as StartPos).CanSpawn(ref direction))
 							{
-								SpawnVikin(vikings[selectedViking], hitInfo.transform.Find("SpawnPoint").position, direction);
+								SpawnViking(vikings[selectedViking], hitInfo.transform.Find("SpawnPoint").position, direction);
 								StartCoroutine( Delay(selectedViking) );
 								AddMoney(-vikings[selectedViking].money);
 								StartPos.HideAll();

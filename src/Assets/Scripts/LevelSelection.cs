@@ -36,14 +36,14 @@ public class LevelSelection : MonoBehaviour
 		levelsData = new LevelData[15];
 		for(int i = 0; i < levelsData.Length; i++)
 		{
-			int data2 = offset + i;
-			if(PlayerPrefs.HasKey(data2.ToString()))
+			int levelIndex = offset + i;
+			if(PlayerPrefs.HasKey(levelIndex.ToString()))
 			{
-				levelsData[i] = new LevelData(data2,PlayerPrefs.GetInt(data2.ToString()));
+				levelsData[i] = new LevelData(levelIndex,PlayerPrefs.GetInt(levelIndex.ToString()));
 			}
 			else
 			{
-				levelsData[i] = new LevelData(data2, 0);
+				levelsData[i] = new LevelData(levelIndex, 0);
 			}
 		}
 		for(int i = 0; i < levelsData.Length; i++)

@@ -88,7 +88,7 @@ public class Viking : MonoBehaviour
 	public float coolDown = 0.5f;
 	public int money;
 	public Element element;
-    // Información de los vikingos, para el men? Vikingos
+    // Información de los vikingos, para el menú Vikingos
 	[Multiline]
 	public string information;
 

@@ -4,13 +4,13 @@ public class LaserHouseA : MonoBehaviour
 {
 	public LaserHouseB laserB;
 	public GameObject laser;
-	private bool destroied;
+	private bool destroyed;
 
 	public void DestroyLaser()
 	{
-		if (!destroied)
+		if (!destroyed)
 		{
-			destroied = true;
+			destroyed = true;
 			Destroy(laser);
 		}
 	}

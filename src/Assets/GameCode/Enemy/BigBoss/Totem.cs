@@ -11,10 +11,10 @@ public class Totem : MonoBehaviour
 	public void StartFunction()
 	{
 		float x = Random.Range(timeMin, timeMax);
-		StartCoroutine(WaitForXMinutes(x));
+		StartCoroutine(WaitForXSeconds(x));
 	}
 
-	private IEnumerator WaitForXMinutes(float x)
+	private IEnumerator WaitForXSeconds(float x)
 	{
 		yield return new WaitForSeconds(x);
 		StartCoroutine(KillVikings(x));
@@ -44,6 +44,6 @@ public class Totem : MonoBehaviour
 			}
 			i++;
 		}
-		StartCoroutine(WaitForXMinutes(time));
+		StartCoroutine(WaitForXSeconds(time));
 	}
 }
